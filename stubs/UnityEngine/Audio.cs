@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine's audio and Resources: clips are read from WAV files in the Resources folder
+// that ships beside the program (length from the WAV header); sources keep their clip and playing state,
+// and playback ends after the clip's length. Written for this project; not Unity's code.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length { get; internal set; }
+
+        internal static AudioClip FromWav(string path)
+        {
+            byte[] data = File.ReadAllBytes(path);
+            int channels = BitConverter.ToInt16(data, 22), rate = BitConverter.ToInt32(data, 24), bits = BitConverter.ToInt16(data, 34);
+            int at = 12, size = 0;
+            while (at + 8 <= data.Length)
+            {
+                string id = System.Text.Encoding.ASCII.GetString(data, at, 4);
+                int chunk = BitConverter.ToInt32(data, at + 4);
+                if (id == "data") { size = chunk; break; }
+                at += 8 + chunk;
+            }
+            return new AudioClip { name = Path.GetFileNameWithoutExtension(path), length = (float)size / (rate * channels * (bits / 8)) };
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        [SerializeField] AudioClip clipValue;
+        [SerializeField] bool loopValue;
+        [SerializeField] float volumeValue = 1;
+        float startedAt = -1;
+
+        public AudioClip clip { get { return clipValue; } set { clipValue = value; } }
+        public bool loop { get { return loopValue; } set { loopValue = value; } }
+        public float volume { get { return volumeValue; } set { volumeValue = value; } }
+        public bool isPlaying
+        {
+            get { return startedAt >= 0 && clipValue != null && isActiveAndEnabled && (loopValue || Time.time - startedAt < clipValue.length); }
+        }
+        public void Play() { if (isActiveAndEnabled) startedAt = Time.time; }
+        public void Stop() { startedAt = -1; }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject one = new GameObject("One shot audio");
+            one.transform.position = position;
+            AudioSource source = one.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+            Destroy(one, clip.length);
+        }
+    }
+
+    public static class Resources
+    {
+        public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object
+        {
+            if (typeof(T) == typeof(AudioClip) || typeof(T) == typeof(Object))
+            {
+                string file = Path.Combine(Folder, path + ".wav");
+                return File.Exists(file) ? (T)(Object)AudioClip.FromWav(file) : null;
+            }
+            return null;
+        }
+    }
+}
