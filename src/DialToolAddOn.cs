@@ -21,12 +21,18 @@ public class DialToolAddOn : ToolAddOn
     public override void Picked()
     {
         base.Picked();
+        activeToolDial = Instantiate(toolDialPrefab, transform);
+        activeToolDial.SetupDial(measureSpeed, maxValue, maxDeflection);
     }
 
     public override void Dropped()
     {
         base.Dropped();
         // After a drop, the measurement calls fail until a dial is assigned again.
+        if (activeToolDial)
+        {
+            Destroy(activeToolDial.gameObject);
+        }
         activeToolDial = null;
     }
 

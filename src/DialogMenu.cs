@@ -34,6 +34,10 @@ public class DialogMenu : MonoBehaviour
 
     private void AddTestingMessages()
     {
+        foreach (var message in testingMessages)
+        {
+            AddDialogOption(message, () => Debug.Log(message));
+        }
     }
 
     private void Update()

@@ -1,5 +1,4 @@
 using BELVONO.Input;
-using BELVONO.TMaint.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -119,7 +118,7 @@ public class InterestPointIcon : MonoBehaviour
         Vector3 dir = (target.position + offset - transform.position).normalized;
         // The line starts 0.075 units (scaled) from the icon centre, so it begins at the icon's
         // edge.
-        line.SetPositions(new Vector3[] { transform.position + dir * (0.075f * sizeScale), position + offset });
+        line.SetPositions(new Vector3[] { transform.position + dir * (0.075f * sizeScale), position });
     }
 
     private void UpdateColor(float progress)

@@ -1,5 +1,4 @@
 using BELVONO.Scenarios;
-using BELVONO.UI;
 using UnityEngine;
 
 public class ToastAddOn : AddOn

@@ -115,6 +115,7 @@ public class Tool : MonoBehaviour
     private void OnPicked()
     {
         IsHeld = true;
+        ToolsManager.Instance.HeldTools.Add(this);
         isHeldChangedSubject.OnNext(true);
         
         PickedAddOns();
@@ -135,6 +136,7 @@ public class Tool : MonoBehaviour
     private void OnDropped()
     {
         IsHeld = false;
+        ToolsManager.Instance.HeldTools.Remove(this);
         isHeldChangedSubject.OnNext(false);
         
         DroppedAddOns();

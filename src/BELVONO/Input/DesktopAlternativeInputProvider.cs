@@ -6,7 +6,7 @@ namespace BELVONO.Input {
     /// Mouse-and-keyboard provider: right mouse button looks and flies the camera, and the right
     /// hand becomes a cursor placed where the mouse ray hits a collider.
     /// </summary>
-    public class DesktopFreeInputProvider : InputProvider {
+    public class DesktopAlternativeInputProvider : InputProvider {
 
         private float sensitivity = 4f;
         private float normalSpeed = 4f;

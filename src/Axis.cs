@@ -1,0 +1,9 @@
+public enum Axis
+{
+    axisX,
+    axisY,
+    axisZ,
+    negativeX,
+    negativeY,
+    negativeZ
+}

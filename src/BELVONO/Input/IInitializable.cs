@@ -1,0 +1,5 @@
+namespace BELVONO.Input {
+    public interface IInitializable {
+        void Initialize();
+    }
+}

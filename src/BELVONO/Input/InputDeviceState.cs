@@ -1,0 +1,6 @@
+namespace BELVONO.Input {
+    public enum InputDeviceState {
+        Lost,
+        Tracking
+    }
+}

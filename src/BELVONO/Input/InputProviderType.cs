@@ -1,0 +1,8 @@
+namespace BELVONO.Input {
+    public enum InputProviderType {
+        None,
+        DesktopFree,
+        DesktopFPS,
+        VirtualReality
+    }
+}

@@ -1,0 +1,3 @@
+namespace BELVONO.Input {
+    public class Tracker : InputDevice { }
+}

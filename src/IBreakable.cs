@@ -1,0 +1,4 @@
+public interface IBreakable
+{
+    void SetBroken(bool broken);
+}

@@ -1,0 +1,7 @@
+public enum InteractionVisualizationBehaviour
+{
+    WhenUsed,
+    WhenFocused,
+    WhenNotFocused,
+    WhenNotUsed
+}

@@ -1,0 +1,6 @@
+public enum Shape
+{
+    Box,
+    Cylinder,
+    Sphere
+}

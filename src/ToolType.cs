@@ -1,0 +1,7 @@
+public enum ToolType
+{
+    None,
+    Screwdriver,
+    Wrench,
+    Multimeter
+}

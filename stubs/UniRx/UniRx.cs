@@ -1,0 +1,161 @@
+// Stand-in for UniRx (reactive streams for Unity), written for this project: the few operators the scripts use,
+// over System.IObservable<T>/IObserver<T>; EveryUpdate ticks with the engine stand-in's frames.
+using System;
+using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using UnityEngine;
+
+namespace UniRx
+{
+    public struct Unit
+    {
+        public static Unit Default { get { return default; } }
+        public override string ToString() { return "()"; }
+    }
+
+    public sealed class Subject<T> : IObserver<T>, IObservable<T>, IDisposable
+    {
+        readonly List<IObserver<T>> observers = new List<IObserver<T>>();
+        bool stopped;
+        Exception error;
+
+        public void OnNext(T value) { if (!stopped) foreach (IObserver<T> o in observers.ToArray()) o.OnNext(value); }
+        public void OnError(Exception e) { End(e); }
+        public void OnCompleted() { End(null); }
+
+        void End(Exception e)
+        {
+            if (stopped) return;
+            stopped = true;
+            error = e;
+            IObserver<T>[] all = observers.ToArray();
+            observers.Clear();
+            foreach (IObserver<T> o in all) if (e != null) o.OnError(e); else o.OnCompleted();
+        }
+
+        public IDisposable Subscribe(IObserver<T> observer)
+        {
+            if (stopped)
+            {
+                if (error != null) observer.OnError(error); else observer.OnCompleted();
+                return new Disposer(null);
+            }
+            observers.Add(observer);
+            return new Disposer(() => observers.Remove(observer));
+        }
+
+        public void Dispose() { stopped = true; observers.Clear(); }
+    }
+
+    sealed class Disposer : IDisposable
+    {
+        Action action;
+        public Disposer(Action action) { this.action = action; }
+        public void Dispose() { Action a = action; action = null; a?.Invoke(); }
+    }
+
+    sealed class AnonymousObserver<T> : IObserver<T>
+    {
+        readonly Action<T> onNext;
+        readonly Action<Exception> onError;
+        readonly Action onCompleted;
+        bool stopped;
+        public AnonymousObserver(Action<T> onNext, Action<Exception> onError, Action onCompleted)
+        {
+            this.onNext = onNext; this.onError = onError; this.onCompleted = onCompleted;
+        }
+        public void OnNext(T value) { if (!stopped) onNext(value); }
+        public void OnError(Exception e) { if (stopped) return; stopped = true; onError(e); }
+        public void OnCompleted() { if (stopped) return; stopped = true; onCompleted(); }
+    }
+
+    sealed class AnonymousObservable<T> : IObservable<T>
+    {
+        readonly Func<IObserver<T>, IDisposable> subscribe;
+        public AnonymousObservable(Func<IObserver<T>, IDisposable> subscribe) { this.subscribe = subscribe; }
+        public IDisposable Subscribe(IObserver<T> observer) { return subscribe(observer); }
+    }
+
+    public static partial class Observable
+    {
+        // One entry per EveryUpdate subscription; ticked after the frame's Update.
+        static readonly List<Action> tickers = new List<Action>();
+
+        static Observable()
+        {
+            Host.Updated += () => { foreach (Action tick in tickers.ToArray()) if (tickers.Contains(tick)) tick(); };
+            Host.Resets.Add(tickers.Clear);
+        }
+
+        /// <summary>Emits once a frame, after Update; the value counts frames since subscribing, from 0.</summary>
+        public static IObservable<long> EveryUpdate()
+        {
+            return new AnonymousObservable<long>(observer =>
+            {
+                long count = 0;
+                Action tick = null;
+                tick = () =>
+                {
+                    try { observer.OnNext(count++); }
+                    catch (Exception e) { tickers.Remove(tick); Debug.LogException(e); }
+                };
+                tickers.Add(tick);
+                return new Disposer(() => tickers.Remove(tick));
+            });
+        }
+
+        public static IObservable<T> Merge<T>(params IObservable<T>[] sources)
+        {
+            return new AnonymousObservable<T>(observer =>
+            {
+                int left = sources.Length;
+                var subscriptions = new List<IDisposable>();
+                foreach (IObservable<T> source in sources)
+                    subscriptions.Add(source.Subscribe(new AnonymousObserver<T>(observer.OnNext, observer.OnError,
+                        () => { if (--left == 0) observer.OnCompleted(); })));
+                return new Disposer(() => { foreach (IDisposable s in subscriptions) s.Dispose(); });
+            });
+        }
+
+        public static IObservable<T> AsObservable<T>(this IObservable<T> source)
+        {
+            return new AnonymousObservable<T>(source.Subscribe);
+        }
+
+        public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source)
+        {
+            return new AnonymousObservable<Unit>(observer => source.Subscribe(
+                new AnonymousObserver<T>(_ => observer.OnNext(Unit.Default), observer.OnError, observer.OnCompleted)));
+        }
+
+        /// <summary>Passes the source on until other emits its first value, then completes.</summary>
+        public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other)
+        {
+            return new AnonymousObservable<T>(observer =>
+            {
+                IDisposable sourceSubscription = null, otherSubscription = null;
+                bool done = false;
+                Action finish = () =>
+                {
+                    if (done) return;
+                    done = true;
+                    sourceSubscription?.Dispose();
+                    otherSubscription?.Dispose();
+                    observer.OnCompleted();
+                };
+                otherSubscription = other.Subscribe(new AnonymousObserver<TOther>(_ => finish(), observer.OnError, () => { }));
+                if (done) { otherSubscription.Dispose(); return new Disposer(null); }
+                sourceSubscription = source.Subscribe(new AnonymousObserver<T>(v => { if (!done) observer.OnNext(v); }, observer.OnError, finish));
+                return new Disposer(() => { done = true; sourceSubscription.Dispose(); otherSubscription.Dispose(); });
+            });
+        }
+    }
+
+    public static class ObservableExtensions
+    {
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
+        {
+            return source.Subscribe(new AnonymousObserver<T>(onNext, e => ExceptionDispatchInfo.Capture(e).Throw(), () => { }));
+        }
+    }
+}
