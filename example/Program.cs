@@ -54,19 +54,7 @@ public class ExampleScene
         GameObject root = scene.Root = new GameObject("Scene");
         root.SetActive(false);
 
-        GameObject player = Child(root, "Player", Vector3.zero);
-        GameObject head = Child(player, "Hmd", new Vector3(0, 1.6f, 0));
-        head.AddComponent<Camera>();
-        Hmd hmd = head.AddComponent<Hmd>();
-        Hand left = Child(player, "LeftHand", new Vector3(-0.3f, 1.2f, 0.3f)).AddComponent<Hand>();
-        Hand right = Child(player, "RightHand", new Vector3(0.3f, 1.2f, 0.3f)).AddComponent<Hand>();
-        scene.Player = player.AddComponent<Player>();
-        Host.Set(scene.Player, "hmd", hmd);
-        Host.Set(scene.Player, "leftHand", left);
-        Host.Set(scene.Player, "rightHand", right);
-        Host.Set(scene.Player, "trackers", new Tracker[0]);
-        Host.Set(scene.Player, "InitializeInStart", true);
-        scene.Player.providerType = InputProviderType.DesktopFree;
+        scene.Player = AddPlayer(root, InputProviderType.DesktopFree);
 
         GameObject wrench = Child(root, "Wrench", new Vector3(0, 1.6f, 2));
         wrench.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
@@ -121,6 +109,22 @@ public class ExampleScene
         UniRx.ObservableExtensions.Subscribe(scene.Spot.ToolEnteredStream, tool => Debug.Log("Snapped " + tool.name + " to " + scene.Spot.name));
         scene.Task.OnComplete += () => Debug.Log("Task completed: " + scene.Task.name);
         return scene;
+    }
+
+    /// <summary>A player rig: the head (Hmd with its camera) 1.6 above the rig, two hands, no trackers; it initializes itself in Start.</summary>
+    public static Player AddPlayer(GameObject root, InputProviderType providerType)
+    {
+        GameObject rig = Child(root, "Player", Vector3.zero);
+        GameObject head = Child(rig, "Hmd", new Vector3(0, 1.6f, 0));
+        head.AddComponent<Camera>();
+        Player player = rig.AddComponent<Player>();
+        Host.Set(player, "hmd", head.AddComponent<Hmd>());
+        Host.Set(player, "leftHand", Child(rig, "LeftHand", new Vector3(-0.3f, 1.2f, 0.3f)).AddComponent<Hand>());
+        Host.Set(player, "rightHand", Child(rig, "RightHand", new Vector3(0.3f, 1.2f, 0.3f)).AddComponent<Hand>());
+        Host.Set(player, "trackers", new Tracker[0]);
+        Host.Set(player, "InitializeInStart", true);
+        player.providerType = providerType;
+        return player;
     }
 
     /// <summary>Runs one frame and reports a toast that appeared on screen.</summary>
