@@ -61,10 +61,12 @@ public class HeapSet<T> : List<T> where T : System.IComparable
 
 		this[i] = this[Count-1];
 
-		RemoveAt(swapIndex);
+		RemoveAt(Count-1);
+		// The last element fills the hole left at a leaf, so it may still have to rise.
+		if (i < Count) SortUp(i);
 	}
 
-	private void SortUp()
+	private void SortUp(int from = -1)
 	{
 		// Have to have at least two elements to sort up
 		if (Count <= 1)
@@ -72,7 +74,7 @@ public class HeapSet<T> : List<T> where T : System.IComparable
 			return;
 		}
 
-		var i = Count - 1;
+		var i = from < 0 ? Count - 1 : from;
 		// Parent index: children 5 and 6 both have parent 2.
 		var previousIndex = Mathf.FloorToInt((i - 1) / 2f);
 

@@ -14,6 +14,7 @@ namespace UnityEngine
 
     public static class Screen
     {
+        static Screen() { Host.Resets.Add(() => fullScreenMode = FullScreenMode.Windowed); }
         public static int width { get { return Host.ScreenWidth; } }
         public static int height { get { return Host.ScreenHeight; } }
         public static Resolution currentResolution { get { return new Resolution { width = Host.MonitorWidth, height = Host.MonitorHeight, refreshRate = 60 }; } }

@@ -2,6 +2,7 @@
 // that ships beside the program (length from the WAV header); sources keep their clip and playing state,
 // and playback ends after the clip's length. Written for this project; not Unity's code.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -59,14 +60,15 @@ namespace UnityEngine
     {
         public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        static readonly Dictionary<string, AudioClip> loaded = new Dictionary<string, AudioClip>();
+
+        /// <summary>Like Unity, loading the same path again gives the same clip.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            if (typeof(T) == typeof(AudioClip) || typeof(T) == typeof(Object))
-            {
-                string file = Path.Combine(Folder, path + ".wav");
-                return File.Exists(file) ? (T)(Object)AudioClip.FromWav(file) : null;
-            }
-            return null;
+            if (typeof(T) != typeof(AudioClip) && typeof(T) != typeof(Object)) return null;
+            string file = Path.Combine(Folder, path + ".wav");
+            if (!loaded.TryGetValue(file, out AudioClip clip) && File.Exists(file)) loaded[file] = clip = AudioClip.FromWav(file);
+            return (T)(Object)clip;
         }
     }
 }
