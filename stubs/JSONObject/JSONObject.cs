@@ -22,8 +22,7 @@ public class JSONObject
     public JSONObject() { }
     public JSONObject(AddJSONContents content) { content(this); }
 
-    /// <summary>Parses JSON text; the depth and strictness options are accepted and ignored.</summary>
-    public JSONObject(string str, int maxDepth = -2, bool storeExcessLevels = false, bool strict = false)
+    public JSONObject(string str)
     {
         var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
         using (JsonDocument document = JsonDocument.Parse(str, options)) Read(document.RootElement);
@@ -78,7 +77,6 @@ public class JSONObject
         return index < 0 ? null : list[index];
     }
 
-    public override string ToString() { return ToString(false); }
     public string ToString(bool pretty)
     {
         var stream = new MemoryStream();

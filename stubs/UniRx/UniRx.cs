@@ -10,7 +10,6 @@ namespace UniRx
     public struct Unit
     {
         public static Unit Default { get { return default; } }
-        public override string ToString() { return "()"; }
     }
 
     public sealed class Subject<T> : IObserver<T>, IObservable<T>, IDisposable

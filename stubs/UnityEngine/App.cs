@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
         public static string persistentDataPath { get { return Host.PersistentDataPath; } }
         public static void Quit() { Host.QuitRequested = true; }
     }

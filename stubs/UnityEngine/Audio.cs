@@ -32,12 +32,10 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip clipValue;
         [SerializeField] bool loopValue;
-        [SerializeField] float volumeValue = 1;
         float startedAt = -1;
 
         public AudioClip clip { get { return clipValue; } set { clipValue = value; } }
         public bool loop { get { return loopValue; } set { loopValue = value; } }
-        public float volume { get { return volumeValue; } set { volumeValue = value; } }
         public bool isPlaying
         {
             get { return startedAt >= 0 && clipValue != null && isActiveAndEnabled && (loopValue || Time.time - startedAt < clipValue.length); }

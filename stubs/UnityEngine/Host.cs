@@ -41,7 +41,6 @@ namespace UnityEngine
 
         /// <summary>Holds exactly these keys and mouse buttons (KeyCode.Mouse0.. for buttons) for the next frames.</summary>
         public static void Hold(params KeyCode[] keys) { held.Clear(); held.UnionWith(keys); }
-        public static void SetKey(KeyCode key, bool isHeld) { if (isHeld) held.Add(key); else held.Remove(key); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         /// <summary>Sets a field or property by name, private ones included, as Unity's scene loader sets serialized fields.</summary>
@@ -304,7 +303,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -324,12 +322,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public static class Time
     {
@@ -339,7 +331,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float delta)
@@ -365,22 +356,17 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { return Host.axes.TryGetValue(axisName, out float value) ? value : 0; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool anyKeyDown { get { return Host.held.Except(Host.heldBefore).Any(); } }
     }
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Clear, Return, Pause, Escape, Space, Delete,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-        UpArrow, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-        JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11
+        Tab, Return, Escape, Space,
+        A, D, E, Q, S, W,
+        KeypadEnter,
+        UpArrow, DownArrow, RightArrow, LeftArrow,
+        LeftShift,
+        Mouse0, Mouse1, Mouse2,
+        JoystickButton0, JoystickButton2, JoystickButton8, JoystickButton9
     }
 
     public static class Debug
@@ -395,7 +381,6 @@ namespace UnityEngine
         {
             Host.Lines.Add(new Host.Line { start = start, end = end, color = color, source = "Debug" });
         }
-        public static void DrawRay(Vector3 start, Vector3 dir) { DrawRay(start, dir, Color.white); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { DrawLine(start, start + dir, color); }
     }
 }

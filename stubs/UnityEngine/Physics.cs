@@ -5,18 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112 }
 
     public class Rigidbody : Component
     {
         [SerializeField] bool kinematic;
-        [SerializeField] bool gravity = true;
         [SerializeField] RigidbodyConstraints constraintsValue;
         public bool isKinematic { get { return kinematic; } set { kinematic = value; } }
-        public bool useGravity { get { return gravity; } set { gravity = value; } }
         public RigidbodyConstraints constraints { get { return constraintsValue; } set { constraintsValue = value; } }
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
     }
 
     public abstract class Collider : Component
@@ -40,26 +36,21 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        [SerializeField] Vector3 centerValue;
         [SerializeField] Vector3 sizeValue = Vector3.one;
-        public Vector3 center { get { return centerValue; } set { centerValue = value; } }
         public Vector3 size { get { return sizeValue; } set { sizeValue = value; } }
-        public override Bounds bounds { get { return Box(centerValue, sizeValue); } }
+        public override Bounds bounds { get { return Box(Vector3.zero, sizeValue); } }
     }
 
     public class SphereCollider : Collider
     {
-        [SerializeField] Vector3 centerValue;
         [SerializeField] float radiusValue = 0.5f;
-        public Vector3 center { get { return centerValue; } set { centerValue = value; } }
-        public float radius { get { return radiusValue; } set { radiusValue = value; } }
         public override Bounds bounds
         {
             get
             {
                 Vector3 s = transform.lossyScale;
                 float r = radiusValue * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(centerValue), Vector3.one * (2 * r));
+                return new Bounds(transform.TransformPoint(Vector3.zero), Vector3.one * (2 * r));
             }
         }
     }
@@ -70,8 +61,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -118,8 +107,6 @@ namespace UnityEngine
             enter = near;
             return true;
         }
-
-        static Collider Owner(Collider c) { return c; }
 
         internal static void UpdateTriggers()
         {

@@ -6,17 +6,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
+    public enum StereoTargetEyeMask { None = 0, Both = 3 }
 
     public sealed class Camera : Behaviour
     {
         [SerializeField] float fov = 60f;
-        [SerializeField] float near = 0.3f;
         [SerializeField] StereoTargetEyeMask eye = StereoTargetEyeMask.Both;
 
-        public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.gameObject.tag == "MainCamera") ?? FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled); } }
         public float fieldOfView { get { return fov; } set { fov = value; } }
-        public float nearClipPlane { get { return near; } set { near = value; } }
         public StereoTargetEyeMask stereoTargetEye { get { return eye; } set { eye = value; } }
         public int pixelWidth { get { return Host.ScreenWidth; } }
         public int pixelHeight { get { return Host.ScreenHeight; } }
@@ -29,11 +26,6 @@ namespace UnityEngine
             Vector3 local = transform.InverseTransformDirection(position - transform.position);
             float h = HalfHeight, w = h * aspect;
             return new Vector3(local.x / (local.z * w) * 0.5f + 0.5f, local.y / (local.z * h) * 0.5f + 0.5f, local.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
         public Ray ViewportPointToRay(Vector3 position)
         {
@@ -56,11 +48,8 @@ namespace UnityEngine
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
         public Material(Shader shader) { shaderValue = shader; }
-        public Material(Material source) { shaderValue = source.shaderValue; colorValue = source.colorValue; name = source.name; }
-        public Shader shader { get { return shaderValue; } set { shaderValue = value; } }
         public Color color { get { return colorValue; } set { colorValue = value; } }
         public void SetInt(string name, int value) { ints[name] = value; }
-        public int GetInt(string name) { return ints.TryGetValue(name, out int value) ? value : 0; }
         public bool SetPass(int pass) { return true; }
     }
 
@@ -72,9 +61,7 @@ namespace UnityEngine
         public int[] triangles { get { return (int[])trianglesValue.Clone(); } set { trianglesValue = (int[])value.Clone(); } }
         public Vector3[] normals { get; private set; } = new Vector3[0];
         public bool dynamic { get; private set; }
-        public int vertexCount { get { return verticesValue.Length; } }
         public void MarkDynamic() { dynamic = true; }
-        public void Clear() { verticesValue = new Vector3[0]; trianglesValue = new int[0]; normals = new Vector3[0]; }
         public void RecalculateNormals()
         {
             Vector3[] n = new Vector3[verticesValue.Length];
@@ -124,8 +111,6 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
         public float startWidth { get; set; }
-        public float endWidth { get; set; }
-        public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
         public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
         public Vector3 GetPosition(int index) { return points[index]; }
     }
@@ -133,7 +118,7 @@ namespace UnityEngine
     public sealed class Sprite : Object { }
     public sealed class Font : Object { }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -211,6 +196,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum BlendMode { Zero = 0, One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10 }
-    public enum CullMode { Off = 0, Front = 1, Back = 2 }
+    public enum BlendMode { SrcAlpha = 5, OneMinusSrcAlpha = 10 }
+    public enum CullMode { Off = 0 }
 }

@@ -4,13 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.XR
 {
-    public enum XRNode { LeftEye, RightEye, CenterEye, Head, LeftHand, RightHand, GameController, TrackingReference, HardwareTracker }
+    public enum XRNode { Head = 3, LeftHand, RightHand, HardwareTracker = 8 }
 
     public struct XRNodeState
     {
         public XRNode nodeType { get; set; }
         public bool tracked { get; set; }
-        public ulong uniqueID { get; set; }
         public Vector3 position { set { positionValue = value; hasPosition = true; } }
         public Quaternion rotation { set { rotationValue = value; hasRotation = true; } }
         Vector3 positionValue; Quaternion rotationValue; bool hasPosition, hasRotation;
