@@ -46,23 +46,21 @@ namespace UnityEngine
         /// <summary>Sets a field or property by name, private ones included, as Unity's scene loader sets serialized fields.</summary>
         public static void Set(object target, string member, object value)
         {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null) { field.SetValue(target, value); return; }
-                PropertyInfo property = type.GetProperty(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null) { property.SetValue(target, value); return; }
-            }
-            throw new MissingMemberException(target.GetType().Name, member);
+            MemberInfo found = Member(target, member);
+            if (found is FieldInfo field) field.SetValue(target, value); else ((PropertyInfo)found).SetValue(target, value);
         }
         public static T Get<T>(object target, string member)
         {
+            MemberInfo found = Member(target, member);
+            return (T)(found is FieldInfo field ? field.GetValue(target) : ((PropertyInfo)found).GetValue(target));
+        }
+        static MemberInfo Member(object target, string member)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
-                FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null) return (T)field.GetValue(target);
-                PropertyInfo property = type.GetProperty(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (property != null) return (T)property.GetValue(target);
+                MemberInfo found = (MemberInfo)type.GetField(member, flags) ?? type.GetProperty(member, flags);
+                if (found != null) return found;
             }
             throw new MissingMemberException(target.GetType().Name, member);
         }
