@@ -115,10 +115,13 @@ namespace UnityEngine
             Sync(behaviour);
         }
 
+        static readonly Dictionary<Type, int> executionOrders = new Dictionary<Type, int>();
         static int ExecutionOrder(Behaviour b)
         {
-            var attribute = (DefaultExecutionOrder)Attribute.GetCustomAttribute(b.GetType(), typeof(DefaultExecutionOrder), true);
-            return attribute?.order ?? 0;
+            Type type = b.GetType();
+            if (!executionOrders.TryGetValue(type, out int order))
+                executionOrders[type] = order = ((DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder), true))?.order ?? 0;
+            return order;
         }
         static IEnumerable<Behaviour> Sorted(IEnumerable<Behaviour> list) { return list.OrderBy(ExecutionOrder).ThenBy(b => b.order).ToArray(); }
         static IEnumerable<Behaviour> Live() { return Sorted(behaviours.Where(b => !b.destroyed)); }
