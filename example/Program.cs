@@ -68,7 +68,7 @@ public class ExampleScene
         Host.Set(scene.Tool, "toolType", ToolType.Wrench);
 
         GameObject stand = Child(root, "Stand", new Vector3(0.5f, 1.6f, 2));
-        stand.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+        stand.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.02f);
         GameObject marker = Child(stand, "Marker", Vector3.zero);
         marker.AddComponent<MeshFilter>();
         marker.AddComponent<MeshRenderer>();

@@ -46,14 +46,11 @@ public static class CollectionsExtensions
 			{
 				lastIndex = i;
 			}
-			else
-			{
-				if (lastIndex != -1)
-				{
-					break;
-				}
-				throw new NullReferenceException("No matching element found!");
-			}
+		}
+
+		if (lastIndex == -1)
+		{
+			throw new NullReferenceException("No matching element found!");
 		}
 
 		return lastIndex;

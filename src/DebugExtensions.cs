@@ -91,7 +91,7 @@ public static class DebugExtensions
 
     public static void LogObj(params object[] add)
     {
-        var stackTrace = new System.Diagnostics.StackTrace();
+        var stackTrace = new System.Diagnostics.StackTrace(true);
         // Frame 1 is the caller of LogObj. The line number reads 0 without debug symbols. Output
         // looks like "Update, 42: a, b".
         var stackFrame = stackTrace.GetFrame(1);

@@ -91,9 +91,9 @@ public class InterestPointIcon : MonoBehaviour
                                     // more than 180 -> icon ends up in circle instead of straight to the target
         Vector3 intermediateDir = Vector3.RotateTowards(dirNormalized, centerEyeForward, lookMaxAngle * Mathf.Deg2Rad, 0);
         Vector3 resultDir = Vector3.RotateTowards(centerEyeForward, intermediateDir, dirMaxDeg * Mathf.Deg2Rad, 0);
-        // When the target lies within 5 degrees of the gaze, the last direction is reused so the
-        // icon does not jitter over the target itself.
-        if (Vector3.Angle(centerEyeForward, dirNormalized) < 5)
+        // When the target lies within 5 degrees of the gaze, the last direction (once one is
+        // stored) is reused so the icon does not jitter over the target itself.
+        if (Vector3.Angle(centerEyeForward, dirNormalized) < 5 && prevResultDir != Vector3.zero)
         {
             resultDir = prevResultDir;
         }

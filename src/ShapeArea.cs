@@ -57,9 +57,27 @@ public class ShapeArea
 
     public void Draw(Vector3 center, Color color)
     {
+        Gizmos.color = color;
+        var actualAreaCenter = center + offset;
+
+        switch (areaShape)
+        {
+            case Shape.Box:
+                Gizmos.DrawWireCube(actualAreaCenter, size);
+                break;
+
+            case Shape.Cylinder:
+                GizmosExtensions.DrawCylinder(actualAreaCenter, Vector3.forward, radius, height);
+                break;
+
+            case Shape.Sphere:
+                Gizmos.DrawWireSphere(actualAreaCenter, radius);
+                break;
+        }
     }
 
     public void Draw(Vector3 center)
     {
+        Draw(center, Gizmos.color);
     }
 }

@@ -98,7 +98,7 @@ public class Stats : MonoBehaviour
         // clamped to the top row.
         texture.SetPixels32(idx, 0, 1, texture.height, column);
         texture.SetPixel(idx,
-            (int) (Mathf.Clamp01(estimatedFps / (float) maxFps) * texture.height),
+            (int) (Mathf.Clamp01(estimatedFps / (float) maxFps) * (texture.height - 1)),
             FpsToColor(estimatedFps));
         texture.Apply();
 

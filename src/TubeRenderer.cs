@@ -86,7 +86,7 @@ public class TubeRenderer : MonoBehaviour
             // The ring's last vertex repeats angle 0 below, closing the ring on its first
             // position.
             for (int i = 0; i < segmentResolution - 1; i++) {
-                float angle = 2 * Mathf.PI * i / segmentResolution;
+                float angle = 2 * Mathf.PI * i / (segmentResolution - 1);
                 points[pathPointIndex * segmentResolution + i] =
                     transform.InverseTransformDirection(
                         currPoint + perpendicular * radius * Mathf.Sin(angle) + right * radius * Mathf.Cos(angle)

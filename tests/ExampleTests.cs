@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,14 @@ public class ExampleTests : SceneTest
         Assert.True(scene.Task.IsCompleted);
         Assert.Equal("Well done!", scene.ToastText.text);
         Assert.Contains("Log: Toast: Well done!", Host.Log);
+
+        foreach (string line in new[] { "Mouse0 802 360", "Mouse0 640 360", "640 360" })
+        {
+            Program.Frame(line);
+            scene.Step();
+        }
+        Assert.Null(scene.Spot.SnappedTool);
+        Assert.Equal(new[] { "Log: Picked Wrench", "Log: Dropped Wrench" }, Host.Log.Where(l => l.Contains("Wrench")).TakeLast(2));
 
         Program.Frame("Escape");
         scene.Step();

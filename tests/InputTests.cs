@@ -121,6 +121,13 @@ public class InputTests : SceneTest
         Assert.Single(Host.Haptics);
         Steps(10);
         Assert.Equal(new[] { (XRNode.RightHand, 0u, 0.5f, 1f), (XRNode.RightHand, 0u, 0.5f, 1f) }, Host.Haptics);
+
+        // Placed from the HMD and turned by the rig's yaw, a device ends where local placement puts it.
+        player.trackHands = player.devicesRelativeToHmd = true;
+        player.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Host.NodeStates[1] = Node(XRNode.LeftHand, new Vector3(-0.2f, 1.1f, 0.4f), tilt);
+        Host.Step();
+        Near(new Vector3(-0.2f, 1.1f, 0.4f), player.LeftHand.transform.localPosition);
     }
 
     [Theory]

@@ -84,6 +84,11 @@ public class ScenarioTests : SceneTest
         Steps(2);
         Assert.Equal(Task.TaskState.Failed, task.State);
         Assert.Equal(1, fails);
+
+        // Selected, the task draws its box in white and the fail condition its sphere in red round the zone.
+        Host.DrawGizmosSelected(task.gameObject);
+        Assert.Equal((12, 48), (Host.Lines.Count(l => l.color.Equals(Color.white)), Host.Lines.Count(l => l.color.Equals(Color.red))));
+        Assert.All(Host.Lines, l => Assert.Equal(l.color.Equals(Color.white) ? System.MathF.Sqrt(0.75f) : 1, Vector3.Distance(l.start, l.color.Equals(Color.white) ? Vector3.zero : new Vector3(0, 0, -5)), 4));
     }
 
     [Fact]

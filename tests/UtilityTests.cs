@@ -87,6 +87,9 @@ public class UtilityTests : SceneTest
         int[] numbers = { 5, 6, 1 };
         Assert.Equal(1, numbers.FirstIndexWhere(x => x == 6));
         Assert.Throws<NullReferenceException>(() => numbers.FirstIndexWhere(x => x > 9));
+        Assert.Equal(2, new[] { 1, 5, 5, 2 }.LastIndexWhere(x => x == 5));
+        Assert.Equal(2, new[] { 5, 2, 5 }.LastIndexWhere(x => x == 5));
+        Assert.Throws<NullReferenceException>(() => numbers.LastIndexWhere(x => x > 9));
         int[,] grid = { { 0, 1, 2 }, { 3, 4, 5 } };
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, grid.Flatten());
         int[] five = new int[5];

@@ -45,9 +45,10 @@ public class VisualTests : SceneTest
     }
 
     [Theory]
-    [InlineData(5f, 2f)]
-    [InlineData(1f, 1f)]
-    public void InterestIconRestsTowardItsTargetAtMostTwoUnitsOutWithItsLineEndingAtTheTarget(float distance, float expected)
+    [InlineData(5f, 2f, 40f)]
+    [InlineData(1f, 1f, 40f)]
+    [InlineData(5f, 2f, 0f)]
+    public void InterestIconRestsTowardItsTargetAtMostTwoUnitsOutWithItsLineEndingAtTheTarget(float distance, float expected, float yaw)
     {
         GameObject root = Scene(out GameObject go, "Icon", "Radial");
         Child(go, "Text", Vector3.zero).AddComponent<Text>();
@@ -56,7 +57,7 @@ public class VisualTests : SceneTest
         Host.Set(icon, "iconImage", images[0]);
         Host.Set(icon, "radialImage", images[1]);
         Host.Set(icon, "text", go.GetComponentInChildren<Text>(true));
-        Vector3 offset = new Vector3(0, 0.5f, 0), aim = Eye + Quaternion.Euler(0, 40, 0) * Vector3.forward * distance;
+        Vector3 offset = new Vector3(0, 0.5f, 0), aim = Eye + Quaternion.Euler(0, yaw, 0) * Vector3.forward * distance;
         GameObject target = Child(root, "Target", aim - offset);
         root.SetActive(true);
         Steps(1);
@@ -66,8 +67,8 @@ public class VisualTests : SceneTest
 
         Vector3 fromEye = go.transform.position - Eye;
         Assert.Equal(expected, fromEye.magnitude, 3);
-        // Turned 25 degrees from the gaze toward the target, which lies 40 degrees to the right.
-        Near(Quaternion.Euler(0, 25, 0) * Vector3.forward, fromEye.normalized);
+        // Turned at most 25 degrees from the gaze toward the target; straight ahead on the first update when the target is in the gaze.
+        Near(Quaternion.Euler(0, Mathf.Min(25, yaw), 0) * Vector3.forward, fromEye.normalized);
         Near(fromEye.normalized, go.transform.forward);
         LineRenderer line = go.GetComponent<LineRenderer>();
         Near(aim, line.GetPosition(1));
@@ -98,6 +99,9 @@ public class VisualTests : SceneTest
             for (int i = ring * 10; i < ring * 10 + 10; i++)
                 Assert.Equal(0.02f, Vector3.Distance(centre, vertices[i]), 4);
         Assert.All(vertices.Skip(100).Take(10), v => Assert.Equal(0.5f, v.x, 4));
+        // Evenly spaced round the ring, the last vertex closing it on the first.
+        Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(2 * 0.02f * Mathf.Sin(Mathf.PI / 9), Vector3.Distance(vertices[i], vertices[i + 1]), 4));
+        Near(vertices[0], vertices[9]);
     }
 
     [Fact]
@@ -124,6 +128,7 @@ public class VisualTests : SceneTest
     {
         Vector3 c = new Vector3(1, 2, 3);
         int Count(System.Action draw) { Host.Lines.Clear(); draw(); return Host.Lines.Count; }
+        static int Line([System.Runtime.CompilerServices.CallerLineNumber] int line = 0) => line;
 
         Assert.Equal(16, Count(() => DebugExtensions.DrawCircle(c, Vector3.up, 2, Color.red)));
         Assert.All(Host.Lines, l => { Assert.Equal(2, Vector3.Distance(c, l.start), 4); Assert.Equal(c.y, l.end.y, 4); Assert.Equal(Color.red, l.color); });
@@ -137,7 +142,7 @@ public class VisualTests : SceneTest
         Assert.All(Host.Lines, l => Assert.Equal(1, Mathf.Abs(l.start.y - c.y), 4));
 
         DebugExtensions.LogObj(1, "two");
-        Assert.Equal("Log: " + nameof(DrawingHelpersDrawTheirLinesAndLogObjNamesItsCaller) + ", 0: 1, two", Host.Log.Last());
+        Assert.Equal("Log: " + nameof(DrawingHelpersDrawTheirLinesAndLogObjNamesItsCaller) + ", " + (Line() - 1) + ": 1, two", Host.Log.Last());
     }
 
     [Fact]

@@ -87,6 +87,12 @@ namespace UnityEngine
             heldBefore.UnionWith(held);
         }
 
+        /// <summary>The editor's part for the selected objects: sends OnDrawGizmosSelected to their behaviours, with Gizmos.color white for each; what they draw lands in Lines.</summary>
+        public static void DrawGizmosSelected(params GameObject[] selected)
+        {
+            foreach (GameObject go in selected) foreach (Behaviour b in go.GetComponents<Behaviour>()) { Gizmos.color = Color.white; Send(b, "OnDrawGizmosSelected"); }
+        }
+
         /// <summary>Forgets the scene, time, input and everything the host recorded.</summary>
         public static void Reset()
         {
@@ -314,8 +320,8 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+        public WaitForSecondsRealtime(float time) { until = Time.frameRealtime + time; }
+        public override bool keepWaiting { get { return Time.frameRealtime < until; } }
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {
@@ -330,7 +336,10 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        /// <summary>The host's frame clock plus the real time spent since the frame began.</summary>
+        public static float realtimeSinceStartup { get { return frameRealtime + (float)sinceFrameBegan.Elapsed.TotalSeconds; } }
+        internal static float frameRealtime { get; private set; }
+        static readonly System.Diagnostics.Stopwatch sinceFrameBegan = new System.Diagnostics.Stopwatch();
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; private set; }
 
@@ -340,10 +349,11 @@ namespace UnityEngine
             deltaTime = delta * timeScale;
             time += deltaTime;
             unscaledTime += delta;
-            realtimeSinceStartup += delta;
+            frameRealtime += delta;
             frameCount++;
+            sinceFrameBegan.Restart();
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = frameRealtime = 0; frameCount = 0; timeScale = 1; sinceFrameBegan.Reset(); }
     }
 
     public static class Input

@@ -178,6 +178,17 @@ namespace UnityEngine
                     DrawLine(center + a, center + b);
                 }
         }
+        public static void DrawWireCube(Vector3 center, Vector3 size)
+        {
+            // Each corner joins the corners one step up along each axis: twelve edges.
+            for (int c = 0; c < 8; c++)
+                for (int axis = 0; axis < 3; axis++)
+                    if ((c & (1 << axis)) == 0) DrawLine(center + Corner(c, size / 2), center + Corner(c | (1 << axis), size / 2));
+        }
+        static Vector3 Corner(int c, Vector3 half)
+        {
+            return new Vector3((c & 1) != 0 ? half.x : -half.x, (c & 2) != 0 ? half.y : -half.y, (c & 4) != 0 ? half.z : -half.z);
+        }
         static Vector3 Circle(int axis, float angle)
         {
             float s = Mathf.Sin(angle), c = Mathf.Cos(angle);

@@ -186,6 +186,7 @@ namespace UnityEngine.UI
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [SerializeField] string m_Text = "";
+        [SerializeField] Text m_TextComponent;
         int anchor, focus;
 
         public OnValidateInput onValidateInput { get; set; }
@@ -193,8 +194,10 @@ namespace UnityEngine.UI
         public string text
         {
             get { return m_Text; }
-            set { m_Text = value ?? ""; anchor = Math.Min(anchor, m_Text.Length); focus = Math.Min(focus, m_Text.Length); }
+            set { m_Text = value ?? ""; anchor = Math.Min(anchor, m_Text.Length); focus = Math.Min(focus, m_Text.Length); Show(); }
         }
+        /// <summary>The Text that shows the field's text; it follows every change of it.</summary>
+        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; Show(); } }
         public int caretPosition { get { return focus; } set { anchor = focus = Clamp(value); } }
         public int selectionAnchorPosition { get { return anchor; } set { anchor = Clamp(value); } }
         public int selectionFocusPosition { get { return focus; } set { focus = Clamp(value); } }
@@ -213,7 +216,10 @@ namespace UnityEngine.UI
                 m_Text = m_Text.Remove(start, Math.Abs(anchor - focus)).Insert(start, c.ToString());
                 anchor = focus = start + 1;
             }
+            Show();
         }
+
+        void Show() { if (m_TextComponent != null) m_TextComponent.text = m_Text; }
 
         int Clamp(int position) { return Math.Max(0, Math.Min(position, m_Text.Length)); }
     }

@@ -34,16 +34,17 @@ namespace BELVONO.Input {
 
             int trackerSlot = 0;
             Vector3 position = Vector3.zero;
+            Vector3 headPosition = Vector3.zero;
             Quaternion rotation;
             foreach( var nodeState in xrNodeStates ) {
                 if( nodeState.nodeType == XRNode.Head ) {
                     // Any failed read stops the head search, leaving the HMD where it was last
                     // frame.
-                    if( !nodeState.TryGetPosition( out position ) ) { break; }
+                    if( !nodeState.TryGetPosition( out headPosition ) ) { break; }
                     if( !nodeState.TryGetRotation( out rotation ) ) { break; }
 
                     if ( receiver.trackHeadPosition ) {
-                        receiver.Hmd.transform.localPosition = position;
+                        receiver.Hmd.transform.localPosition = headPosition;
                     }
                     if ( receiver.trackHeadRotation ) {
                         receiver.Hmd.transform.localRotation = rotation;
@@ -74,10 +75,10 @@ namespace BELVONO.Input {
                         if( nodeState.TryGetPosition( out position ) && nodeState.TryGetRotation( out rotation ) ) {
                             if( receiver.trackHands ) {
                                 if( receiver.devicesRelativeToHmd ) {
-                                    // This sum reduces to the HMD position, so the device is
-                                    // placed on the HMD and then rotated by the rig's yaw about
-                                    // it.
-                                    receiver.LeftHand.transform.position = position + (receiver.Hmd.transform.position - position);
+                                    // The device keeps its tracked offset from the head node, is
+                                    // placed that far from the HMD and then rotated by the rig's
+                                    // yaw about it.
+                                    receiver.LeftHand.transform.position = position + (receiver.Hmd.transform.position - headPosition);
                                     receiver.LeftHand.transform.RotateAround( receiver.Hmd.transform.position, Vector3.up, receiver.transform.eulerAngles.y );
                                 } else {
                                     receiver.LeftHand.transform.localPosition = position;
@@ -92,7 +93,7 @@ namespace BELVONO.Input {
                         if( nodeState.TryGetPosition( out position ) && nodeState.TryGetRotation( out rotation ) ) {
                             if( receiver.trackHands ) {
                                 if( receiver.devicesRelativeToHmd ) {
-                                    receiver.RightHand.transform.position = position + (receiver.Hmd.transform.position - position);
+                                    receiver.RightHand.transform.position = position + (receiver.Hmd.transform.position - headPosition);
                                     receiver.RightHand.transform.RotateAround( receiver.Hmd.transform.position, Vector3.up, receiver.transform.eulerAngles.y );
                                 } else {
                                     receiver.RightHand.transform.localPosition = position;
@@ -110,7 +111,7 @@ namespace BELVONO.Input {
                             if( nodeState.TryGetPosition( out position ) && nodeState.TryGetRotation( out rotation ) ) {
                                 if( receiver.trackTrackers ) {
                                     if( receiver.devicesRelativeToHmd ) {
-                                        receiver.Trackers[trackerSlot].transform.position = position + (receiver.Hmd.transform.position - position);
+                                        receiver.Trackers[trackerSlot].transform.position = position + (receiver.Hmd.transform.position - headPosition);
                                         receiver.Trackers[trackerSlot].transform.RotateAround( receiver.Hmd.transform.position, Vector3.up, receiver.transform.eulerAngles.y );
                                     } else {
                                         receiver.Trackers[trackerSlot].transform.localPosition = position;
