@@ -34,7 +34,12 @@ public class Accesibility : MonoBehaviour
     }
 
     private void Update() {
-        // Needs a selected screen, set in Awake only if some child screen is active.
+        // Waits for a selected screen, set in Awake if some child screen is active, else when one
+        // is enabled.
+        if (selectedScreen == null) {
+            return;
+        }
+
         var selectedItem = selectedScreen.selectedItem;
             
         if (selectedItem && selectedItem.itemType == AccesibilityItem.AccessibilityItemType.Slider) {
@@ -49,7 +54,7 @@ public class Accesibility : MonoBehaviour
             SelectNext();
         } else if (Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow)) {
             SelectPrev();
-        } else if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
+        } else if (selectedItem && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.KeypadEnter))) {
             selectedItem.OnInvoke(0);
         }
     }

@@ -39,7 +39,7 @@ public class AccesibilityScreen: MonoBehaviour
 	void OnEnable(){
 		// A popup remembers the screen that was active so it can return there when it closes. It
 		// selects its first item at once, which needs items to be non-empty.
-		if (parent == null || parent.enabled) {
+		if (parent != null && parent.enabled) {
 			if (isPopup) {
 				this.previous = parent.selectedScreen;
 				SelectItem (items [0]);

@@ -133,7 +133,7 @@ public class CalculatorProcessor
         float AS12 = Get(v.employerView.B16) + ALV12;
 
         float al12duwytzwysz6 = AS12 == 0 ? 0 : Round((ALV12 * 2 + P16 * 3 + R16 * 2) / AS12, 4);
-        float seventwentyeight = AV11 == 0 ? 0 : Round(aluo12 + 3 * D12 + 2 * F12, 4);
+        float seventwentyeight = AV11 == 0 ? 0 : Round((aluo12 + 3 * D12 + 2 * F12) / AV11, 4);
 
         float ag12 = Mathf.Max(0, (0.02f - seventwentyeight - al12duwytzwysz6) * AV11);
         float ah12 = Mathf.Max(0, Mathf.Round(ag12 * 0.4065f * Get(v.employeeView.T41)));
@@ -232,9 +232,9 @@ public class CalculatorProcessor
         float aq11 = Get(v.employeeView.S5) || Get(v.employeeView.S6) || Get(v.employeeView.L48) ? 8 * ab3ab4spełnionywymiarczasupracy : 7 * ab3ab4spełnionywymiarczasupracy;
 
         bool AJ25 = AH51 == false || Get(v.employerView.A56);
-        // aq11 can be 0 when the working-time share is 0, and the division then yields NaN or
-        // infinity; the leading factor does not remove that, since 0 times NaN is still NaN.
-        float aa12 = (AJ25 && AJ23 && Get(v.employeeView.L24) && L29 && AV11 > 0 ? 1f : 0) * Get(v.resultsView.AC2) * (Mathf.Min(Get(v.employeeView.T42) * Mathf.Min(new float[] { aq11, 8, 1.6f }) / aq11, Get(v.resultsView.Z12)));
+        // aq11 is 0 when the working-time share is 0; the capped amount is then 0 instead of the
+        // NaN that the division would give.
+        float aa12 = (AJ25 && AJ23 && Get(v.employeeView.L24) && L29 && AV11 > 0 ? 1f : 0) * Get(v.resultsView.AC2) * (Mathf.Min(aq11 == 0 ? 0 : Get(v.employeeView.T42) * Mathf.Min(new float[] { aq11, 8, 1.6f }) / aq11, Get(v.resultsView.Z12)));
 
         v.resultsView.AA12.text = string.Format("{0:N} PLN", aa12);
 

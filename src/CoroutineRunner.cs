@@ -6,9 +6,10 @@ public class CoroutineRunner : MonoBehaviour
     private static CoroutineRunner instance;
 
     /// <summary>
-    /// Created on first access as a new scene object named CoroutineRunner.
+    /// Created on first access, and again once the scene holding it is unloaded, as a new scene
+    /// object named CoroutineRunner.
     /// </summary>
-    public static CoroutineRunner Instance => instance ?? CreateCoroutineRunner();
+    public static CoroutineRunner Instance => instance ? instance : CreateCoroutineRunner();
 
     private static CoroutineRunner CreateCoroutineRunner()
     {

@@ -39,6 +39,11 @@ public class DebugDraw : MonoBehaviour
         instance = this;
     }
 
+    void OnDestroy()
+    {
+        Destroy(mat);
+    }
+
     void OnPostRender()
     {
         GL.PushMatrix();

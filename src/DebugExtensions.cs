@@ -118,6 +118,6 @@ public static class DebugExtensions
 
     public static void LogVeryBadError(string message)
     {
-        Debug.LogFormat("<color=red><b>" +message+ "</b></color>");
+        Debug.LogFormat("<color=red><b>{0}</b></color>", message);
     }
 }

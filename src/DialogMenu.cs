@@ -104,7 +104,7 @@ public class DialogMenu : MonoBehaviour
         // IDs rise per menu and are never reused, even after removal.
         ID = lastID++;
         
-        var newOption = Instantiate(dialogOptionPrefab, transform.position, Quaternion.identity, transform)
+        var newOption = Instantiate(dialogOptionPrefab, transform.position, transform.rotation, transform)
             .Build(message, OnSelect, ID);
         
         // Selecting the option runs the callback that Build stored on it.

@@ -36,11 +36,11 @@ public class MeshInteractionVisualization : InteractionVisualization
         // Null outside play mode before Awake, so no gizmo is drawn then.
         if (meshFilters != null)
         {
-            if (!meshFilters.Any(filter => filter.mesh == null))
+            if (!meshFilters.Any(filter => filter.sharedMesh == null))
             {
                 Gizmos.color = Color.blue;
-                // Every mesh is drawn with this object's position, rotation and scale.
-                meshFilters.ForEach(filter => Gizmos.DrawWireMesh(filter.mesh, transform.position, transform.rotation, transform.localScale));
+                // Every mesh is drawn with its own object's position, rotation and scale.
+                meshFilters.ForEach(filter => Gizmos.DrawWireMesh(filter.sharedMesh, filter.transform.position, filter.transform.rotation, filter.transform.lossyScale));
             }
         }
     }

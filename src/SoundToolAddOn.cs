@@ -62,10 +62,16 @@ public class SoundToolAddOn : ToolAddOn
 
         audioSource.Stop();
 
-        // When work stops while the tool is still held, the hold sound comes back.
+        // When work stops, the hold sound comes back while the tool is still held, else the idle
+        // sound.
         if (holdClip != null && isBeingHold)
         {
             audioSource.clip = holdClip;
+            audioSource.Play();
+        }
+        else if (idleClip != null && !isBeingHold)
+        {
+            audioSource.clip = idleClip;
             audioSource.Play();
         }
     }

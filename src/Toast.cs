@@ -50,6 +50,11 @@ public class Toast : MonoBehaviour
             fadeOutScreen = fadeOutScreen
         };
         
+        // A dimming message replaced by one that does not dim undoes its fade.
+        if (Instance.currentMessage != null && Instance.currentMessage.fadeOutScreen && !message.fadeOutScreen) {
+            ScreenFade.instance.Fade(0f, 0.2f);
+        }
+
         Instance.currentMessage = message;
         
         Instance.container.gameObject.SetActive(true);

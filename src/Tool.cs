@@ -254,31 +254,9 @@ public class Tool : MonoBehaviour
             OnPicked();
         });
 
-        PickedStream.Subscribe(_ =>
-        {
-            Observable.EveryUpdate().TakeUntil(DroppedStream).Subscribe(__ =>
-            {
-                OnContinueHold();
-            });
-        });
-
         DroppedStream.Subscribe(_ =>
         {
             OnDropped();
-        });
-
-        DroppedStream.Subscribe(_ =>
-        {
-            Observable.EveryUpdate().TakeUntil(PickedStream).Subscribe(__ =>
-            {
-                OnContinueIdle();
-            });
-        });
-
-        // Idle ticks also run from start until the first pickup.
-        Observable.EveryUpdate().TakeUntil(PickedStream).Subscribe(__ =>
-        {
-            OnContinueIdle();
         });
     }
 
@@ -300,8 +278,7 @@ public class Tool : MonoBehaviour
     }
 
     /// <summary>
-    /// Update also raises the hold and idle callbacks, so these add-on calls run alongside the
-    /// stream subscriptions and can fire more than once per frame.
+    /// Update raises the hold, use and idle callbacks, once per frame each.
     /// </summary>
     protected virtual void Update()
     {
@@ -335,8 +312,6 @@ public class Tool : MonoBehaviour
         // with redundant calls.
         OnDropped();
         StopUsing();
-        DroppedAddOns();
-        StopUsingAddOns();
         
         ToolsManager.Instance.UnregisterTool(this);
     }

@@ -154,11 +154,9 @@ public class ToolSnapSpot : MonoBehaviour
             return;
         }
 
-        // On refusal only SnappedTool is cleared; parent, constraints, Occupied, events and
-        // visualization are left as they were while snapped.
+        // On refusal the tool stays snapped here, so a later pick can release it.
         if (!SnappedTool.TryUnsnapFrom(this))
         {
-            SnappedTool = null;
             return;
         }
 

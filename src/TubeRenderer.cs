@@ -26,11 +26,13 @@ public class TubeRenderer : MonoBehaviour
     private void Start() {
         meshRenderer = GetComponent<MeshRenderer>() ?? gameObject.AddComponent<MeshRenderer>();
         meshRenderer.allowOcclusionWhenDynamic = false;
+        // An empty mesh is never visible, so the first one is built here.
+        Draw();
     }
 
     private void Update() {
         bool shouldUpdate =
-            meshRenderer.isVisible && Time.frameCount % updateEveryFrames == 0;
+            meshRenderer != null && meshRenderer.isVisible && Time.frameCount % updateEveryFrames == 0;
 
         if (meshRenderer == null || shouldUpdate) {
             Draw();
@@ -115,6 +117,7 @@ public class TubeRenderer : MonoBehaviour
         // A mesh with a different vertex count is replaced by a fresh one before new data is
         // assigned.
         if (resultMesh.vertices.Length != 0 && resultMesh.vertices.Length != points.Length) {
+            DestroyImmediate(resultMesh);
             resultMesh = null;
             Draw(anchorA, anchorB, resolution);
             return;

@@ -233,6 +233,7 @@ public class ScenarioTests : SceneTest
         DialogMenu menu = Menu(root);
         Host.Set(menu, "addTestingMessages", true);
         Host.Set(menu, "testingMessages", new[] { "A", "B", "C" });
+        menu.transform.rotation = Quaternion.Euler(0, 90, 0);
         root.SetActive(true);
         Assert.True(menu.RemoveDialogOption(1));
         Assert.False(menu.RemoveDialogOption(1));
@@ -241,6 +242,7 @@ public class ScenarioTests : SceneTest
         DialogOption[] options = menu.GetComponentsInChildren<DialogOption>();
         Assert.Equal(new[] { "A", "C" }, options.Select(o => o.Message));
         Assert.Equal(new[] { 1.8f, 1.6f }, options.Select(o => Mathf.Round(o.transform.localPosition.y * 100) / 100));
+        Assert.All(options, o => Assert.True(Vector3.Angle(menu.transform.forward, o.transform.forward) < 0.01f));
     }
 
     [Fact]
@@ -267,6 +269,11 @@ public class ScenarioTests : SceneTest
         Assert.Equal(Vector3.one * 0.5f, container.localScale);
         Toast.DisplayMessage("Hello");
         Steps(2, 0.1f);
+        Assert.Equal(0f, screen.color.a);
+        Toast.DisplayMessage("Dim", 5);
+        Steps(1, 0.1f);
+        Toast.DisplayMessage("Plain", 5, false);
+        Steps(3, 0.1f);
         Assert.Equal(0f, screen.color.a);
 
         Texture2D picture = new Texture2D(2, 2);

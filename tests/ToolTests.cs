@@ -83,6 +83,8 @@ public class ToolTests : SceneTest
         Assert.Empty(tools.GetTools(ToolType.Screwdriver));
 
         Hand(At, true);
+        Hand(At, true);
+        Assert.Equal(2, seen.Count(c => c == "ContinueHold"));
         Assert.Equal("held True,Picked,OnPick,ContinueHold,OnHold", Take());
         Assert.Equal(new[] { tool }, tools.GetHeldTools(ToolType.Wrench));
         tool.StartUsing();
@@ -104,6 +106,8 @@ public class ToolTests : SceneTest
         Steps(1);
         Assert.EndsWith("unregistered, listed True", Take());
         Assert.Empty(tools.GetTools(ToolType.Wrench));
+        Steps(1);
+        Assert.Empty(seen);
     }
 
     [Fact]
@@ -130,7 +134,7 @@ public class ToolTests : SceneTest
         tool.StopUsing(); Hear();
         Hand(At, true); Hear();
         Hand(At, false); Hear();
-        Assert.Equal(new[] { "hold", "work", "hold", "work", "work", "-", "hold", "idle" }, heard);
+        Assert.Equal(new[] { "hold", "work", "hold", "work", "work", "idle", "hold", "idle" }, heard);
     }
 
     [Fact]

@@ -36,6 +36,8 @@ public class UtilityTests : SceneTest
         Assert.Equal(1, stopped);
         Assert.Equal(1, done);
         Assert.False(endless.IsRunning);
+        Host.Reset();
+        Assert.True(CoroutineRunner.Instance);
     }
 
     [Fact]

@@ -98,7 +98,8 @@ namespace UnityEngine
         [SerializeField] Material[] shared = new Material[0];
         public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public bool allowOcclusionWhenDynamic { get; set; } = true;
-        public bool isVisible { get { return enabledValue && gameObject.activeInHierarchy; } }
+        // A mesh renderer is seen only while its mesh has vertices: an empty mesh has no bounds.
+        public bool isVisible { get { return enabledValue && gameObject.activeInHierarchy && (!(this is MeshRenderer) || GetComponent<MeshFilter>()?.sharedMesh?.vertices.Length > 0); } }
         public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); } }
         public Material sharedMaterial { get { return shared.FirstOrDefault(); } set { shared = new[] { value }; } }
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }

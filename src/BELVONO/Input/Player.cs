@@ -6,9 +6,9 @@ namespace BELVONO.Input {
 
         static Player instance;
         public static Player Instance {
-            // Lazily finds the Player in the scene when none has registered; Initialize registers
-            // only if still empty.
-            get { return instance ?? (instance = FindObjectOfType<Player>()); }
+            // Lazily finds the Player in the scene when none has registered or it was destroyed;
+            // Initialize registers only if still empty.
+            get { return instance ? instance : (instance = FindObjectOfType<Player>()); }
         }
 
         [SerializeField] Transform feet;
