@@ -126,8 +126,10 @@ public class InputTests : SceneTest
         player.trackHands = player.devicesRelativeToHmd = true;
         player.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.NodeStates[1] = Node(XRNode.LeftHand, new Vector3(-0.2f, 1.1f, 0.4f), tilt);
+        Host.NodeStates.Add(Node(XRNode.RightHand, new Vector3(0.2f, 1.1f, 0.4f), tilt));
         Host.Step();
         Near(new Vector3(-0.2f, 1.1f, 0.4f), player.LeftHand.transform.localPosition);
+        Near(new Vector3(0.2f, 1.1f, 0.4f), player.RightHand.transform.localPosition);
     }
 
     [Theory]
@@ -177,6 +179,11 @@ public class InputTests : SceneTest
         Host.Step();
         Assert.All(trackers, t => Assert.Equal(InputDeviceState.Lost, t.deviceState));
         Near(Vector3.right * 3, trackers[1].transform.position);
+        player.devicesRelativeToHmd = true;
+        Host.NodeStates[0] = Node(XRNode.HardwareTracker, Vector3.right, Quaternion.identity);
+        Host.NodeStates.Insert(0, Node(XRNode.Head, new Vector3(0, 1.7f, 0), Quaternion.identity));
+        Host.Step();
+        Near(Vector3.right, trackers[0].transform.position);
     }
 
     [Fact]
