@@ -1,9 +1,8 @@
 // Stand-in for UniRx (reactive streams for Unity), written for this project: the few operators the scripts use,
-// over System.IObservable<T>/IObserver<T>; EveryUpdate ticks with the engine stand-in's frames.
+// over System.IObservable<T>/IObserver<T>.
 using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
-using UnityEngine;
 
 namespace UniRx
 {
@@ -77,32 +76,6 @@ namespace UniRx
 
     public static partial class Observable
     {
-        // One entry per EveryUpdate subscription; ticked after the frame's Update.
-        static readonly List<Action> tickers = new List<Action>();
-
-        static Observable()
-        {
-            Host.Updated += () => { foreach (Action tick in tickers.ToArray()) if (tickers.Contains(tick)) tick(); };
-            Host.Resets.Add(tickers.Clear);
-        }
-
-        /// <summary>Emits once a frame, after Update; the value counts frames since subscribing, from 0.</summary>
-        public static IObservable<long> EveryUpdate()
-        {
-            return new AnonymousObservable<long>(observer =>
-            {
-                long count = 0;
-                Action tick = null;
-                tick = () =>
-                {
-                    try { observer.OnNext(count++); }
-                    catch (Exception e) { tickers.Remove(tick); Debug.LogException(e); }
-                };
-                tickers.Add(tick);
-                return new Disposer(() => tickers.Remove(tick));
-            });
-        }
-
         public static IObservable<T> Merge<T>(params IObservable<T>[] sources)
         {
             return new AnonymousObservable<T>(observer =>
@@ -125,28 +98,6 @@ namespace UniRx
         {
             return new AnonymousObservable<Unit>(observer => source.Subscribe(
                 new AnonymousObserver<T>(_ => observer.OnNext(Unit.Default), observer.OnError, observer.OnCompleted)));
-        }
-
-        /// <summary>Passes the source on until other emits its first value, then completes.</summary>
-        public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other)
-        {
-            return new AnonymousObservable<T>(observer =>
-            {
-                IDisposable sourceSubscription = null, otherSubscription = null;
-                bool done = false;
-                Action finish = () =>
-                {
-                    if (done) return;
-                    done = true;
-                    sourceSubscription?.Dispose();
-                    otherSubscription?.Dispose();
-                    observer.OnCompleted();
-                };
-                otherSubscription = other.Subscribe(new AnonymousObserver<TOther>(_ => finish(), observer.OnError, () => { }));
-                if (done) { otherSubscription.Dispose(); return new Disposer(null); }
-                sourceSubscription = source.Subscribe(new AnonymousObserver<T>(v => { if (!done) observer.OnNext(v); }, observer.OnError, finish));
-                return new Disposer(() => { done = true; sourceSubscription.Dispose(); otherSubscription.Dispose(); });
-            });
         }
     }
 
