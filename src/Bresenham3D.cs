@@ -56,9 +56,9 @@ public class Bresenham3D : IEnumerable
             zd = az - (ax >> 1);
             for (; ; )
             {
-                point.x = (int)((float)x / steps);
-                point.y = (int)((float)y / steps);
-                point.z = (int)((float)z / steps);
+                point.x = (int)(x / steps);
+                point.y = (int)(y / steps);
+                point.z = (int)(z / steps);
                 yield return point;
 
                 // Checked after the yield so the end point itself is returned.
@@ -87,9 +87,9 @@ public class Bresenham3D : IEnumerable
             zd = az - (ay >> 1);
             for (; ; )
             {
-                point.x = (int)((float)x / steps);
-                point.y = (int)((float)y / steps);
-                point.z = (int)((float)z / steps);
+                point.x = (int)(x / steps);
+                point.y = (int)(y / steps);
+                point.z = (int)(z / steps);
                 yield return point;
 
                 if (y == (int)end.y) yield break;
@@ -117,9 +117,9 @@ public class Bresenham3D : IEnumerable
             yd = ay - (az >> 1);
             for (; ; )
             {
-                point.x = (int)((float)x / steps);
-                point.y = (int)((float)y / steps);
-                point.z = (int)((float)z / steps);
+                point.x = (int)(x / steps);
+                point.y = (int)(y / steps);
+                point.z = (int)(z / steps);
                 yield return point;
 
                 if (z == (int)end.z) yield break;

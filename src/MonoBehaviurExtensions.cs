@@ -34,7 +34,7 @@ public static class MonoBehaviurExtensions
 		T anyComponent = mb.GetComponent<T>();
 		if (anyComponent == null)
 		{
-			anyComponent = mb.gameObject.AddComponent<T>() as T;
+			anyComponent = mb.gameObject.AddComponent<T>();
 		}
 
 		return anyComponent;

@@ -78,7 +78,7 @@ public class Stats : MonoBehaviour
                 estimatedAvg,
                 estimatedTimes.Min()
             );
-            leftText.color = (FpsToColor(estimatedAvg));
+            leftText.color = FpsToColor(estimatedAvg);
         }
 
         var realAvg = realTimes.Average();
@@ -98,7 +98,7 @@ public class Stats : MonoBehaviour
         // clamped to the top row.
         texture.SetPixels32(idx, 0, 1, texture.height, column);
         texture.SetPixel(idx,
-            (int) (Mathf.Clamp01(estimatedFps / (float) maxFps) * (texture.height - 1)),
+            (int) (Mathf.Clamp01(estimatedFps / maxFps) * (texture.height - 1)),
             FpsToColor(estimatedFps));
         texture.Apply();
 

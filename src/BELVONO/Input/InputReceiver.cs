@@ -85,7 +85,7 @@ namespace BELVONO.Input {
             for( int t=0; t< Trackers.Length; t++ ) {
                 Tracker tracker = Trackers[t];
                 // Tracker types are consecutive from Tracker0, so tracker t gets Tracker0 + t.
-                tracker.Initialize(this, (InputDeviceType)( InputDeviceType.Tracker0 + t ));
+                tracker.Initialize(this, InputDeviceType.Tracker0 + t);
                 tracker.Hide();
             }
 
