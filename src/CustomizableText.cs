@@ -35,7 +35,7 @@ public class CustomizableText : MonoBehaviour {
 
         int newSize = Mathf.RoundToInt(originalSize * multiplier);
 		text.fontSize = newSize;
-        text.resizeTextMaxSize = Mathf.RoundToInt(originalSize * multiplier);
+        text.resizeTextMaxSize = newSize;
         int curFrame = Time.frameCount;
 
         // Waits more than three frames so the layout reflects the new font size before

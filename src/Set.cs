@@ -20,15 +20,12 @@ public class Set<T> : HashSet<T>
 			return default;
 		}
 
-		T ret;
 		using (var enumerator = GetEnumerator())
 		{
 			enumerator.MoveNext();
 			var element = enumerator.Current;
 			Remove(element);
-			ret = element;
+			return element;
 		}
-
-		return ret;
 	}
 }

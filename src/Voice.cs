@@ -38,12 +38,11 @@ public class Voice: MonoBehaviour
 					audioSource.clip = clip;
 					audioSource.Play ();
 
-					var prevClip = clip;
 					yield return new WaitForSecondsRealtime (clip.length);
 
 					// Stops spelling when another clip has taken the audio source or Mute was
 					// called, so a newer announcement cancels this one.
-					if (audioSource.clip != prevClip || mute) {
+					if (audioSource.clip != clip || mute) {
 						break;
 					}
 				}
@@ -70,12 +69,11 @@ public class Voice: MonoBehaviour
 			audioSource.clip = clip;
 			audioSource.Play ();
 
-			var prevClip = clip;
 			yield return new WaitForSecondsRealtime (clip.length);
 
 			// onDone runs only if nothing interrupted playback. A missing clip also never calls
 			// onDone, which ends the chain.
-			if (audioSource.clip == prevClip && !mute) {
+			if (audioSource.clip == clip && !mute) {
 				if (onDone != null) {
 					onDone ();
 				}
