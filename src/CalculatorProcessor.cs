@@ -358,19 +358,19 @@ public class CalculatorProcessor
         // ==================================== AA25
 
         bool AA25 = (Get(v.employeeView.L29) && (P30 || (aluo12 / AV11) >= 0.25f && AV11 >= 15));
-        float uhh = 0;
+        float ratioShare = 0;
         // Brackets of the ratio in steps of 0.05 from 0.25 map to 25/50/75/100%; a ratio of 0.32
         // gives 0.5.
         if ((aluo12 / AV11) >= 0.25f && (aluo12 / AV11) < 0.3f) {
-            uhh = .25f;
+            ratioShare = .25f;
         } else if ((aluo12 / AV11) >= 0.3f && (aluo12 / AV11) < 0.35f) {
-            uhh = .5f;
+            ratioShare = .5f;
         } else if ((aluo12 / AV11) >= 0.35f && (aluo12 / AV11) < 0.4f) {
-            uhh = .75f;
+            ratioShare = .75f;
         } else if ((aluo12 / AV11) >= 0.4f) {
-            uhh = 1;
+            ratioShare = 1;
         }
-        float aa25 = Get(v.employerView.A5) ? (AA25 ? 1f : 0) * Get(v.resultsView.Z25) : (Get(v.employerView.A6) ? ((AA25 ? 1f : 0) * uhh * Get(v.resultsView.Z25)) : 0);
+        float aa25 = Get(v.employerView.A5) ? (AA25 ? 1f : 0) * Get(v.resultsView.Z25) : (Get(v.employerView.A6) ? ((AA25 ? 1f : 0) * ratioShare * Get(v.resultsView.Z25)) : 0);
 
         v.resultsView.AA25.text = string.Format("{0:N} PLN", aa25);
 

@@ -18,16 +18,16 @@ public class ScreenSpaceCanvas : MonoBehaviour
             cam = Player.Instance.Hmd.Camera;
         }
 
-        RectTransform transform = canvas.transform as RectTransform;
-        transform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, cam.pixelWidth);
-        transform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, cam.pixelHeight);
+        RectTransform canvasTransform = canvas.transform as RectTransform;
+        canvasTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, cam.pixelWidth);
+        canvasTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, cam.pixelHeight);
         
         // World height of the view at this distance divided by pixel height, so one canvas unit
         // equals one screen pixel; 5 units at 60 degrees over 1080 px gives about 0.0053.
         float scale = 
             2 * distanceFromCamera * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad) / cam.pixelHeight;
 
-        transform.localScale = Vector3.one * scale;
+        canvasTransform.localScale = Vector3.one * scale;
     }
 
     private void Update() {

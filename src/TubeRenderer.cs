@@ -64,11 +64,11 @@ public class TubeRenderer : MonoBehaviour
 
         // Control points sit bendFromAnchorDist in front of each anchor, so the tube leaves and
         // enters along the anchor's forward direction.
-        Vector3 normalA = anchorA.position + anchorA.transform.forward * bendFromAnchorDist;
-        Vector3 normalB = anchorB.position + anchorB.transform.forward * bendFromAnchorDist;
+        Vector3 controlA = anchorA.position + anchorA.transform.forward * bendFromAnchorDist;
+        Vector3 controlB = anchorB.position + anchorB.transform.forward * bendFromAnchorDist;
 
         for (int i = 0; i <= resolution; i++) {
-            path[i] = anchorA.position.BezierLerp(normalA, anchorB.position, normalB, (float) i / resolution);
+            path[i] = anchorA.position.BezierLerp(controlA, anchorB.position, controlB, (float) i / resolution);
         }
 
         Vector3[] points = new Vector3[path.Length * segmentResolution];

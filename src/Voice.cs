@@ -17,8 +17,8 @@ public class Voice: MonoBehaviour
 	/// <summary>
 	/// Each character is played from its own clip, and spaces become 0.2 s pauses.
 	/// </summary>
-	public void PlaySpelling(string number, Action onDone = null){
-		StartCoroutine (PlaySpellingCorutine (number, onDone));
+	public void PlaySpelling(string text, Action onDone = null){
+		StartCoroutine (PlaySpellingCorutine (text, onDone));
 	}
 
 	IEnumerator PlaySpellingCorutine(string text, Action onDone = null){
