@@ -93,7 +93,7 @@ public class InterestPointIcon : MonoBehaviour
         Vector3 resultDir = Vector3.RotateTowards(centerEyeForward, intermediateDir, dirMaxDeg * Mathf.Deg2Rad, 0);
         // When the target lies within 5 degrees of the gaze, the last direction (once one is
         // stored) is reused so the icon does not jitter over the target itself.
-        if (Vector3.Angle(centerEyeForward, dirNormalized) < 5 && prevResultDir != Vector3.zero)
+        if (Vector3.Angle(centerEyeForward, dirNormalized) < lookMaxAngle && prevResultDir != Vector3.zero)
         {
             resultDir = prevResultDir;
         }
